@@ -44,19 +44,20 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
         }
 
         /// <summary>
-        /// Each entry gets ", " plus a line break; the last four characters are cut to drop the
-        /// trailing separator. An empty list returns an empty string.
+        /// Each entry gets ", " plus a line break (Environment.NewLine); the last separator is cut.
+        /// An empty list returns an empty string.
         /// </summary>
         public static string ListToString(this List<string> list) {
+            int separatorLength = ", ".Length + Environment.NewLine.Length;
             StringBuilder sb = new StringBuilder();
             foreach (string s in list) {
                 sb.AppendLine(s + ", ");
             }
 
-            if (sb.Length < 4)
+            if (sb.Length < separatorLength)
                 return sb.ToString();
             
-            return sb.ToString().Substring(0, sb.ToString().Length - 4);
+            return sb.ToString().Substring(0, sb.ToString().Length - separatorLength);
         }
     }
 }
