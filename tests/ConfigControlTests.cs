@@ -20,8 +20,7 @@ namespace Tests
         public void TwitPicFormShowsSavedUsernameAndSavesTypedOne()
         {
             string html = Show((Control)new TwitPicProvider("{\"Username\":\"alice\"}").ConfigControl, "");
-            Assert.Contains("name=\"TwitPicUsername\"", html);
-            Assert.Contains("value=\"alice\"", html);
+            Assert.Contains("value=\"alice\" name=\"TwitPicUsername\"", html);
 
             TwitPicConfigControl form = (TwitPicConfigControl)new TwitPicProvider("{\"Username\":\"alice\"}").ConfigControl;
             Show(form, "__VIEWSTATE=&TwitPicUsername=bob");
@@ -29,24 +28,16 @@ namespace Tests
         }
 
         [Fact]
-        public void IssuuFormShowsEmptyBoxesForNewDataTypeAndSavesTypedKeys()
-        {
-            string html = Show((Control)new IssuuProvider().ConfigControl, "");
-            Assert.Contains("name=\"apiKeyTextBox\"", html);
-            Assert.Contains("name=\"apiSecretTextBox\"", html);
-            Assert.DoesNotContain("value=", html);
-
-            IssuuConfigControl form = (IssuuConfigControl)new IssuuProvider().ConfigControl;
-            Show(form, "__VIEWSTATE=&apiKeyTextBox=key&apiSecretTextBox=secret");
-            Assert.Equal("{\"IssuuApiKey\":\"key\",\"IssuuApiSecret\":\"secret\"}", form.Value);
-        }
-
-        [Fact]
-        public void IssuuFormShowsSavedKeys()
+        public void IssuuFormShowsSavedKeysAndSavesTypedOnes()
         {
             string html = Show((Control)new IssuuProvider("{\"IssuuApiKey\":\"key\",\"IssuuApiSecret\":\"secret\"}").ConfigControl, "");
-            Assert.Contains("value=\"key\"", html);
-            Assert.Contains("value=\"secret\"", html);
+            Assert.Contains("value=\"key\" name=\"apiKeyTextBox\"", html);
+            Assert.Contains("value=\"secret\" name=\"apiSecretTextBox\"", html);
+            Assert.DoesNotContain("value=", Show((Control)new IssuuProvider().ConfigControl, ""));
+
+            IssuuConfigControl form = (IssuuConfigControl)new IssuuProvider().ConfigControl;
+            Show(form, "__VIEWSTATE=&apiKeyTextBox=typedkey&apiSecretTextBox=typedsecret");
+            Assert.Equal("{\"IssuuApiKey\":\"typedkey\",\"IssuuApiSecret\":\"typedsecret\"}", form.Value);
         }
     }
 }

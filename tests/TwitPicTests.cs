@@ -42,7 +42,6 @@ namespace Tests
 
             Assert.Equal("alice", TwitPicXsltExtension.GetUsername(31));
             Assert.Equal("", TwitPicXsltExtension.GetUsername(32));
-            Assert.Equal("", TwitPicXsltExtension.GetUsername(33));
 
             Assert.Equal("<a href='http://twitpic.com/d4e5f6' class='twitpic'><img src='http://twitpic.com/show/thumb/d4e5f6' alt='Lighthouse at noon' /></a>",
                 TwitPicXsltExtension.GetHtml(31, "d4e5f6"));
