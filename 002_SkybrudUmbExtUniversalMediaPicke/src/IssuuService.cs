@@ -54,7 +54,8 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
                         Tags = CreateList(ni.Current.SelectDescendants("tag", "", false), "value"),
                     Title = ni.Current.GetAttribute("title", ""),
                     Type = ni.Current.GetAttribute("type", ""),
-                    Username = ni.Current.GetAttribute("username", "")
+                    Username = ni.Current.GetAttribute("username", ""),
+                    ViewCount = ni.Current.GetAttribute("viewCount", "")
                 };
 
                 return IssuuDoc;

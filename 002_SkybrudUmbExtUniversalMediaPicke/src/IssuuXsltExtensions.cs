@@ -47,8 +47,6 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
                     xIssuuDoc.AppendChild(xmlHelper.addTextNode(xDoc, "Title", doc.Title));
                     xIssuuDoc.AppendChild(xmlHelper.addTextNode(xDoc, "Type", doc.Type));
                     xIssuuDoc.AppendChild(xmlHelper.addTextNode(xDoc, "Username", doc.Username));
-                    // ViewCount is read here, but GetDoc never fills it, so for a single document
-                    // this element is empty.
                     xIssuuDoc.AppendChild(xmlHelper.addTextNode(xDoc, "ViewCount", doc.ViewCount));
                 }
 
