@@ -53,6 +53,7 @@ namespace Tests
             Assert.Equal("news, " + Environment.NewLine + "sport", document.SelectSingleNode("Tags").Value);
             Assert.Equal("f-news, " + Environment.NewLine + "f-sport", document.SelectSingleNode("Folders").Value);
             Assert.Equal("310", document.SelectSingleNode("ViewCount").Value);
+            Assert.Empty(IssuuXsltExtensions.GetDocument(61, "unknown").Cast<XPathNavigator>().Single().Select("*").Cast<XPathNavigator>());
 
             XPathNavigator documents = IssuuXsltExtensions.GetPublicDocuments(61).Cast<XPathNavigator>().Single();
             Assert.Equal(new[] { "100921-harbour", "100914-cup" }, documents.Select("Document/Id").Cast<XPathNavigator>().Select(n => n.Value));

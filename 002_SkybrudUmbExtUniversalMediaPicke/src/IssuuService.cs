@@ -35,9 +35,9 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
             // The whole public list is downloaded and the document picked by documentId; the id is
             // placed inside the XPath literal as given.
             XPathNodeIterator ni = nav.Select("/rsp/result/child::* [@documentId = '" + id.ToString() + "']");
-            // The result of MoveNext is not checked, so an unknown id leaves Current on the
-            // context node and the attribute reads return wrong or empty values.
-            ni.MoveNext();
+            // An unknown id matches no document and gives null.
+            if (!ni.MoveNext())
+                return null;
             {
                 IssuuDoc IssuuDoc = new IssuuDoc {
                     Access = ni.Current.GetAttribute("access", ""),
