@@ -3,6 +3,7 @@
 // as data type 1's settings, browses the media as the picker does and, given an ID, shows that item
 // and runs the provider's template, ALIAS.xslt.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Web.UI;
@@ -52,8 +53,8 @@ namespace Example
             }
 
             MediaItem picked = provider.GetMediaItemById(args[2]);
-            Console.WriteLine("== Item " + picked.Id + " | " + picked.Title);
-            foreach (var data in picked.MetaData)
+            Console.WriteLine(picked == null ? "== No item " + args[2] : "== Item " + picked.Id + " | " + picked.Title);
+            foreach (var data in picked == null ? new Dictionary<string, string>() : picked.MetaData)
             {
                 Console.WriteLine(data.Key + ": " + data.Value);
             }

@@ -61,6 +61,7 @@ namespace Tests
             string embed = IssuuXsltExtensions.GetEmbedCode(61, "100914-cup", "600px", "400px");
             Assert.Contains("<object style=\"width:600px;height:400px\">", embed);
             Assert.Contains("documentId=100914-cup&amp;docName=&amp;username=&amp;loadingInfoText=Cup%20Final%20%26%20Fans&amp;", embed);
+            Assert.Equal("", IssuuXsltExtensions.GetEmbedCode(61, "100901-draft", "600px", "400px"));
         }
 
         [Fact]

@@ -93,8 +93,9 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
 
         public override MediaItem GetMediaItemById(string id) {
             IssuuService issuuService = new IssuuService(config.IssuuApiKey, config.IssuuApiSecret);
-            // GetDoc does not guard against an id that is not found, so this throws in that case.
-            return issuuService.GetDoc(id).ToMediaItem();
+            // GetDoc gives null for an id that is not found, and so does this.
+            IssuuService.IssuuDoc doc = issuuService.GetDoc(id);
+            return doc != null ? doc.ToMediaItem() : null;
         }
 
         public IssuuService.IssuuDoc GetIssuuDocument(string id) {

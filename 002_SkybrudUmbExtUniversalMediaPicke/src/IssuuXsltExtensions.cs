@@ -123,6 +123,9 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
             // The lookup goes through GetMediaItemById, which fetches the whole public list and
             // filters by id, so it costs one API call.
             MediaItem media = provider.GetMediaItemById(issuuDocId);
+            // A document that is not found, such as a private or deleted one, gives no markup.
+            if (media == null)
+                return string.Empty;
             // Width and height are attribute-encoded because they are written into a style
             // attribute; values are used as given, e.g. "600px" or "100%".
             string styleWidth = System.Web.HttpUtility.HtmlAttributeEncode(width);
