@@ -56,7 +56,9 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
     public TwitPicImage GetImage(string id) {
       var reader = this.GetImageXml(id);
       if(reader != null) {
-        return reader.ToTwitPicImage();
+        using(reader) {
+          return reader.ToTwitPicImage();
+        }
       }
       return null;
     }
@@ -75,9 +77,11 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
     public TwitPicUser GetUser() {
       var reader = this.GetUserXml();
       if(reader != null) {
-        var user = reader.ToTwitPicUser();
-        if(user != null) {
-          return user;
+        using(reader) {
+          var user = reader.ToTwitPicUser();
+          if(user != null) {
+            return user;
+          }
         }
       }
       return null;

@@ -46,8 +46,10 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
       if(provider != null) {
         var reader = provider.Service.GetUserXml(username);
         if(reader != null) {
-          // Selects the document root, so the XSLT sees the whole response.
-          return reader.ToXPathNavigator().Select("/");
+          using(reader) {
+            // Selects the document root, so the XSLT sees the whole response.
+            return reader.ToXPathNavigator().Select("/");
+          }
         }
       }
       return null;
