@@ -3,7 +3,6 @@
 // as data type 1's settings, browses the media as the picker does and, given an ID, shows that item
 // and runs the provider's template, ALIAS.xslt.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Web.UI;
@@ -53,10 +52,17 @@ namespace Example
             }
 
             MediaItem picked = provider.GetMediaItemById(args[2]);
-            Console.WriteLine(picked == null ? "== No item " + args[2] : "== Item " + picked.Id + " | " + picked.Title);
-            foreach (var data in picked == null ? new Dictionary<string, string>() : picked.MetaData)
+            if (picked == null)
             {
-                Console.WriteLine(data.Key + ": " + data.Value);
+                Console.WriteLine("== No item " + args[2]);
+            }
+            else
+            {
+                Console.WriteLine("== Item " + picked.Id + " | " + picked.Title);
+                foreach (var data in picked.MetaData)
+                {
+                    Console.WriteLine(data.Key + ": " + data.Value);
+                }
             }
 
             Console.WriteLine("== Template " + alias + ".xslt");
