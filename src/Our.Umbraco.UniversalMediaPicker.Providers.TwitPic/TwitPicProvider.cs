@@ -50,7 +50,7 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
 
     #endregion
 
-    #region Contructors
+    #region Constructors
 
     public TwitPicProvider() {
     }

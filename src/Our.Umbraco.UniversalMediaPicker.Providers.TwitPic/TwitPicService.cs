@@ -36,8 +36,7 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
     #endregion
 
     public XmlReader GetImageXml(string id) {
-      var reader = this.Request("media/show", "id", id);
-      return reader;
+      return this.Request("media/show", "id", id);
     }
     
     public XmlReader GetUserXml() {
@@ -49,8 +48,7 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
       if(string.IsNullOrEmpty(username)) {
         username = this.GetUsername();
       }
-      var reader = this.Request("users/show", "username", username);
-      return reader;
+      return this.Request("users/show", "username", username);
     }
 
     public TwitPicImage GetImage(string id) {
@@ -78,10 +76,7 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
       var reader = this.GetUserXml();
       if(reader != null) {
         using(reader) {
-          var user = reader.ToTwitPicUser();
-          if(user != null) {
-            return user;
-          }
+          return reader.ToTwitPicUser();
         }
       }
       return null;

@@ -31,7 +31,7 @@ namespace Our.Umbraco.UniversalMediaPicker.Providers.TwitPic {
 
     public static XPathNodeIterator GetUser(int dtdid) {
       // A null username makes the service use the configured username.
-      return GetUser(dtdid, (string)null);
+      return GetUser(dtdid, null);
     }
 
     public static XPathNodeIterator GetUser(int dtdid, string username) {
