@@ -12,9 +12,9 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
     /// </summary>
     public class IssuuXsltExtensions : AbstractXsltExtension {
         // Use this method in a XSLT to get a single Issuu document
-        public static XPathNodeIterator GetDocument(int docTypeDefinitionId, string issuuDocId)
+        public static XPathNodeIterator GetDocument(int dataTypeDefinitionId, string issuuDocId)
         {
-            IssuuProvider provider = GetProvider<IssuuProvider>(docTypeDefinitionId);
+            IssuuProvider provider = GetProvider<IssuuProvider>(dataTypeDefinitionId);
             // A fresh provider is built from the stored config string so the credentials come from
             // the deserialized config rather than from any state kept on the resolved instance.
             IssuuProvider dataProvider = new IssuuProvider(provider.Config);
@@ -64,9 +64,9 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
 
 
         // Use this method in a XSLT to get public Issuu documents
-        public static XPathNodeIterator GetPublicDocuments(int docTypeDefinitionId)
+        public static XPathNodeIterator GetPublicDocuments(int dataTypeDefinitionId)
         {
-            IssuuProvider provider = GetProvider<IssuuProvider>(docTypeDefinitionId);
+            IssuuProvider provider = GetProvider<IssuuProvider>(dataTypeDefinitionId);
             IssuuProvider dataProvider = new IssuuProvider(provider.Config);
 
             try
@@ -116,9 +116,9 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
         }
 
         // Use this method in a XSLT to get the embed code for a specific document
-        public static string GetEmbedCode(int docTypeDefinitionId, string issuuDocId, string width, string height)
+        public static string GetEmbedCode(int dataTypeDefinitionId, string issuuDocId, string width, string height)
         {
-            IssuuProvider provider = GetProvider<IssuuProvider>(docTypeDefinitionId);
+            IssuuProvider provider = GetProvider<IssuuProvider>(dataTypeDefinitionId);
             System.Text.StringBuilder embedCode = new System.Text.StringBuilder();
             // The lookup goes through GetMediaItemById, which fetches the whole public list and
             // filters by id, so it costs one API call.
