@@ -20,7 +20,7 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
 
         public IssuuProvider(string config)
             : base(config) {
-                this.config = config.DeserializeJsonTo<IssuuConfig>();
+            this.config = config.DeserializeJsonTo<IssuuConfig>();
         }
 
         public override string Alias {

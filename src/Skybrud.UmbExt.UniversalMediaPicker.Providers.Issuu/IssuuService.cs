@@ -38,28 +38,26 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
             // An unknown id matches no document and gives null.
             if (!ni.MoveNext())
                 return null;
-            {
-                IssuuDoc IssuuDoc = new IssuuDoc {
-                    Access = ni.Current.GetAttribute("access", ""),
-                    Description = ni.Current.GetAttribute("description", ""),
-                    DocumentId = ni.Current.GetAttribute("documentId", ""),
-                        Folders = CreateList(ni.Current.SelectDescendants("folder", "", false), "id"),
-                    Name = ni.Current.GetAttribute("name", ""),
-                    OrgDocName = ni.Current.GetAttribute("orgDocName", ""),
-                    OrgDocType = ni.Current.GetAttribute("orgDocType", ""),
-                    Origin = ni.Current.GetAttribute("origin", ""),
-                    PageCount = ni.Current.GetAttribute("pageCount", ""),
-                    PublishDate = ni.Current.GetAttribute("publishDate", ""),
-                    State = ni.Current.GetAttribute("state", ""),
-                        Tags = CreateList(ni.Current.SelectDescendants("tag", "", false), "value"),
-                    Title = ni.Current.GetAttribute("title", ""),
-                    Type = ni.Current.GetAttribute("type", ""),
-                    Username = ni.Current.GetAttribute("username", ""),
-                    ViewCount = ni.Current.GetAttribute("viewCount", "")
-                };
+            IssuuDoc IssuuDoc = new IssuuDoc {
+                Access = ni.Current.GetAttribute("access", ""),
+                Description = ni.Current.GetAttribute("description", ""),
+                DocumentId = ni.Current.GetAttribute("documentId", ""),
+                Folders = CreateList(ni.Current.SelectDescendants("folder", "", false), "id"),
+                Name = ni.Current.GetAttribute("name", ""),
+                OrgDocName = ni.Current.GetAttribute("orgDocName", ""),
+                OrgDocType = ni.Current.GetAttribute("orgDocType", ""),
+                Origin = ni.Current.GetAttribute("origin", ""),
+                PageCount = ni.Current.GetAttribute("pageCount", ""),
+                PublishDate = ni.Current.GetAttribute("publishDate", ""),
+                State = ni.Current.GetAttribute("state", ""),
+                Tags = CreateList(ni.Current.SelectDescendants("tag", "", false), "value"),
+                Title = ni.Current.GetAttribute("title", ""),
+                Type = ni.Current.GetAttribute("type", ""),
+                Username = ni.Current.GetAttribute("username", ""),
+                ViewCount = ni.Current.GetAttribute("viewCount", "")
+            };
 
-                return IssuuDoc;
-            }
+            return IssuuDoc;
         }
         
         /// <summary>
@@ -96,7 +94,7 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
                     Title = ni.Current.GetAttribute("title", ""),
                     Type = ni.Current.GetAttribute("type", ""),
                     Username = ni.Current.GetAttribute("username", ""),
-                        ViewCount = ni.Current.GetAttribute("viewCount", "")
+                    ViewCount = ni.Current.GetAttribute("viewCount", "")
                 };
 
                 docs.Add(IssuuDoc);
@@ -108,8 +106,8 @@ namespace Skybrud.UmbExt.UniversalMediaPicker.Providers.Issuu {
         public Collection<IssuuFolder> GetFolders() {
             Collection<IssuuFolder> flds = new Collection<IssuuFolder>();
 
-            string DocUrl = BuildIssuuFolderUrl();
-            HttpWebRequest request = WebRequest.Create(DocUrl) as HttpWebRequest;
+            string FolderUrl = BuildIssuuFolderUrl();
+            HttpWebRequest request = WebRequest.Create(FolderUrl) as HttpWebRequest;
 
             XPathDocument doc;
             using (HttpWebResponse response = request.GetResponse() as HttpWebResponse) {
